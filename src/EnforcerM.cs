@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Wanderer that picks a Lazy monkey, turns it back into a Basic one and charges fineAmount.

@@ -20,4 +20,9 @@ public class GlobalTimer : MonoBehaviour
             Destroy(gameObject);
         }
     }
+
+    void Update()
+    {
+        GlobalTime += Time.deltaTime;
+    }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Wanderer that can walk to the drop-off point to steal, or turn any monkey into a Thief.
