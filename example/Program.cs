@@ -15,33 +15,34 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         continue;
 
     Console.WriteLine("> " + string.Join(' ', words));
-    string command = words[0] + (words.Length > 1 ? " _" : "");
     string problem = null;
-    switch (command)
+    switch (words[0], words.Length)
     {
-        case "buy _":
+        case ("buy", 2):
             if (!Enum.TryParse(words[1], true, out MonkeyType type) || !Enum.IsDefined(type))
                 problem = $"there is no {words[1]} monkey";
             else if (!scene.Buy(type))
                 problem = $"the {type} button is not in the shop yet";
             break;
-        case "wait _":
+        case ("wait", 2):
             if (!float.TryParse(words[1], out float seconds) || seconds < 0)
                 problem = $"wait takes seconds, not {words[1]}";
             else
                 Engine.Run(seconds);
             break;
-        case "click":
+        case ("click", 1):
             if (!scene.Click())
                 problem = "there is no marker to click";
             break;
-        case "news":
-        case "next":
-        case "prev":
-        case "close":
+        case ("news" or "next" or "prev" or "close", 1):
             scene.sound.PlayMenuClick();
-            Action press = command == "news" ? scene.news.AppearNews : command == "next" ? scene.news.NextNews
-                : command == "prev" ? scene.news.PreviousNews : scene.news.DisapearNews;
+            Action press = words[0] switch
+            {
+                "news" => scene.news.AppearNews,
+                "next" => scene.news.NextNews,
+                "prev" => scene.news.PreviousNews,
+                _ => scene.news.DisapearNews
+            };
             press();
             break;
         default:
@@ -56,7 +57,7 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
     }
 
     // The input is taken within a frame, as the engine takes it.
-    if (command != "wait _")
+    if (words[0] != "wait")
         Engine.Run(0);
     Show(scene);
 }

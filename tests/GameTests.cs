@@ -22,6 +22,16 @@ public class GameTests
 
     static string Flash(Component monkey) => monkey.GetComponentInChildren<TextMeshProUGUI>().text;
 
+    static GameObject Part(Component owner, string name)
+    {
+        foreach (Transform part in owner.transform)
+        {
+            if (part.name == name)
+                return part.gameObject;
+        }
+        return null;
+    }
+
     /// <summary>
     /// Runs frame by frame until done; moneyBefore keeps the money from before the last frame.
     /// </summary>
@@ -164,16 +174,6 @@ public class GameTests
             scene.Buy(MonkeyType.Thief);
         scene.progress.AddMoney(1);
         Assert.True(scene.buttons[MonkeyType.Nuke].gameObject.activeSelf);
-    }
-
-    static GameObject Part(Component owner, string name)
-    {
-        foreach (Transform part in owner.transform)
-        {
-            if (part.name == name)
-                return part.gameObject;
-        }
-        return null;
     }
 
     [Fact]
