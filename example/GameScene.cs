@@ -127,6 +127,19 @@ public class GameScene
     public MonkeyUnlocker Marker => Object.FindAnyObjectByType<MonkeyUnlocker>();
 
     /// <summary>
+    /// Whether the unlock marker shows its arrow hint.
+    /// </summary>
+    public static bool ArrowShown(MonkeyUnlocker marker)
+    {
+        foreach (Transform part in marker.transform)
+        {
+            if (part.name == "Arrow")
+                return part.gameObject.activeSelf;
+        }
+        return false;
+    }
+
+    /// <summary>
     /// Presses a shop button, with the menu click (and for the Nuke its sound), as the scene's
     /// button does; false when the button is not in the shop yet.
     /// </summary>

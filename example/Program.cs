@@ -81,12 +81,8 @@ static void Show(GameScene scene)
 
     MonkeyUnlocker marker = scene.Marker;
     if (marker != null)
-    {
-        bool arrow = false;
-        foreach (Transform part in marker.transform)
-            arrow |= part.name == "Arrow" && part.gameObject.activeSelf;
-        Console.WriteLine($"  marker on the {marker.transform.parent.GetComponent<Monkey>().monkeyType} monkey" + (arrow ? ", with an arrow" : ""));
-    }
+        Console.WriteLine($"  marker on the {marker.transform.parent.GetComponent<Monkey>().monkeyType} monkey"
+            + (GameScene.ArrowShown(marker) ? ", with an arrow" : ""));
 
     if (scene.news.gameObject.activeSelf)
         Console.WriteLine($"  news open: {scene.newsHeader.text}: {scene.newsBody.text}"

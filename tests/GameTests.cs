@@ -22,16 +22,6 @@ public class GameTests
 
     static string Flash(Component monkey) => monkey.GetComponentInChildren<TextMeshProUGUI>().text;
 
-    static GameObject Part(Component owner, string name)
-    {
-        foreach (Transform part in owner.transform)
-        {
-            if (part.name == name)
-                return part.gameObject;
-        }
-        return null;
-    }
-
     /// <summary>
     /// Runs frame by frame until done; moneyBefore keeps the money from before the last frame.
     /// </summary>
@@ -128,7 +118,7 @@ public class GameTests
         Engine.Run(0);
         Assert.Single(All<GunM>());
         Assert.Empty(All<BasicM>());
-        Assert.True(Part(scene.Marker, "Arrow").activeSelf);
+        Assert.True(GameScene.ArrowShown(scene.Marker));
         Assert.False(scene.buttons[MonkeyType.Gun].gameObject.activeSelf);
 
         // While the marker waits, no other monkey evolves.
@@ -147,7 +137,7 @@ public class GameTests
         scene.progress.AddMoney(required[2]);
         Engine.Run(0);
         Assert.Single(All<CyberM>());
-        Assert.False(Part(scene.Marker, "Arrow").activeSelf);
+        Assert.False(GameScene.ArrowShown(scene.Marker));
         scene.Click();
 
         // Lazy and Thief unlock at once, with no marker.
