@@ -41,12 +41,12 @@ public class NewsManager : MonoBehaviour
     public void NewNews()
     {
         // Unlocking stops once every story is unlocked, which keeps the index inside the arrays.
-        if (newsUnlocked >= newsHeaders.Length)
+        if (newsUnlocked >= newsHeaders.Length - 1)
             return;
 
         newsUnlocked++;
         // The view moves to the new story, but the panel text changes only when it is next opened.
-        currentNews++;
+        currentNews = newsUnlocked;
 
         iconAnimator.SetBool("NewNews", true);
     }

@@ -23,14 +23,14 @@ public class SoundManager : MonoBehaviour
 
     private void Awake()
     {
-        // Awake always replaces the instance, while KeepAlive keeps the first instance and
-        // destroys later ones.
+        // Awake always replaces the instance, while KeepAlive keeps the current instance and
+        // destroys any other.
         instance = this;
     }
 
     public void KeepAlive()
     {
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(gameObject);

@@ -282,9 +282,10 @@ public class GameTests
         Assert.Equal("Story 0", scene.newsHeader.text);
         Assert.False(scene.previousButton.activeSelf);
 
-        // New stories stop at the last one.
+        // New stories stop at the last one, and the panel opens on it.
         for (int i = 0; i < 10; i++)
             scene.news.NewNews();
+        scene.news.AppearNews();
         for (int i = 0; i < 10; i++)
             scene.news.NextNews();
         Assert.Equal("Story " + (GameScene.StoryCount - 1), scene.newsHeader.text);
@@ -310,6 +311,10 @@ public class GameTests
         Assert.InRange(scene.sound.uiAudioSource.pitch, 0.9f, 1.1f);
         string played = Assert.Single(output.ToString().Split('\n'), line => line.Contains(" plays "));
         Assert.Contains("plays MenuClick", played);
+
+        scene.sound.KeepAlive();
+        Engine.Run(0);
+        Assert.False(scene.sound == null);
     }
 
     [Fact]
