@@ -121,11 +121,11 @@ public class ProgressManager : MonoBehaviour
         {
             int thiefAmount = 0;
 
-            foreach(MonkeyButton md in monkeyButtons)
+            foreach(MonkeyButton mb in monkeyButtons)
             {
-                if (md.monkeyType == MonkeyType.Thief)
+                if (mb.monkeyType == MonkeyType.Thief)
                 {
-                    thiefAmount = md.numberOfThisMonkey;
+                    thiefAmount = mb.numberOfThisMonkey;
                 }
             }
 
@@ -158,11 +158,9 @@ public class ProgressManager : MonoBehaviour
         {
             if (i == randomMonkey)
             {
-                GameObject targetMonkey = monkey;
-
                 evolvedNew = true;
                 // The cast assumes unlock step numbers line up with MonkeyType values.
-                ChangeMonkey(targetMonkey, (MonkeyType)monkeyToUnlockInt, true);
+                ChangeMonkey(monkey, (MonkeyType)monkeyToUnlockInt, true);
                 break;
             }
 
