@@ -116,8 +116,8 @@ public class ProgressManager : MonoBehaviour
             return;
         }
 
-        // Step 6 is reached by owning thiefRequiredForNuke thieves rather than by earnings.
-        if (monkeyToUnlockInt == 6)
+        // The Nuke step is reached by owning thiefRequiredForNuke thieves rather than by earnings.
+        if (monkeyToUnlockInt == (int)MonkeyType.Nuke)
         {
             int thiefAmount = 0;
 
@@ -143,7 +143,7 @@ public class ProgressManager : MonoBehaviour
         }
         
 
-        if(monkeyToUnlockInt == 6)
+        if(monkeyToUnlockInt == (int)MonkeyType.Nuke)
         {
             NextMonkeyUnlocked();
             return;
@@ -243,8 +243,8 @@ public class ProgressManager : MonoBehaviour
 
         monkeyButtons[monkeyToUnlockInt].gameObject.SetActive(true);
 
-        // Step 6 adds no news story.
-        if(monkeyToUnlockInt != 6)
+        // The Nuke step adds no news story.
+        if(monkeyToUnlockInt != (int)MonkeyType.Nuke)
         {
             NewsManager.instance.NewNews();
         }
