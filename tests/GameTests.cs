@@ -286,6 +286,7 @@ public class GameTests
         for (int i = 0; i < 10; i++)
             scene.news.NewNews();
         scene.news.AppearNews();
+        Assert.Equal("Story " + (GameScene.StoryCount - 1), scene.newsHeader.text);
         for (int i = 0; i < 10; i++)
             scene.news.NextNews();
         Assert.Equal("Story " + (GameScene.StoryCount - 1), scene.newsHeader.text);
